@@ -207,7 +207,7 @@ public class BottleGame : MonoBehaviour {
 			fScore += 0.1f;
 			iScore = Mathf.FloorToInt(fScore);
 		}
-		string settext = PlayerPrefs.GetInt ("isBonus", 0) != 0 ? "Bonus Stage" : "Target : " + PlayerPrefs.GetInt ("Target");
+		string settext = isBonus ? "Bonus Stage" : "Target : " + PlayerPrefs.GetInt ("Target");
 		GUI.Label(new Rect(15,Screen.height - 35,180, 30), settext,leftblackStyle);
 		GUI.Label(new Rect(15,Screen.height - 38,180, 30), settext,leftblueStyle);
 		GUI.Label(new Rect(Screen.width - 120,Screen.height - 35,150, 30), "Level : "+PlayerPrefs.GetInt ("Level", 1).ToString(),rightblackStyle);
