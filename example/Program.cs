@@ -54,8 +54,7 @@ public static class Example
 	static bool Command(string[] words)
 	{
 		float[] numbers = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float n) ? n : float.NaN).ToArray();
-		if (numbers.Any(float.IsNaN) && words[0] != "click" && words[0] != "key")
-			return false;
+		bool numeric = !numbers.Any(float.IsNaN);
 		if (words[0] == "click" && words.Length == 2)
 		{
 			if (!GUI.buttons.Contains(words[1]))
@@ -72,7 +71,7 @@ public static class Example
 			Run(1);
 			Input.held.Clear();
 		}
-		else if (words[0] == "flick" && numbers.Length == 4)
+		else if (words[0] == "flick" && numbers.Length == 4 && numeric)
 		{
 			Input.mousePosition = new Vector3(numbers[0], numbers[1], 0);
 			Input.fire1Down = true;
@@ -83,7 +82,7 @@ public static class Example
 			Run(1);
 			Input.fire1Up = false;
 		}
-		else if (words[0] == "wait" && numbers.Length == 1)
+		else if (words[0] == "wait" && numbers.Length == 1 && numeric)
 			Run((int)Math.Round(numbers[0] / 0.02f));
 		else
 			return false;
