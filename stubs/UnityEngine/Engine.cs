@@ -86,7 +86,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A moving collider first overlapping another: both objects' scripts are told.</summary>
-		internal static void Touch(Collider a, Collider b, bool overlap)
+		internal static void Overlap(Collider a, Collider b, bool overlap)
 		{
 			if (!overlap)
 			{
@@ -114,7 +114,7 @@ namespace UnityEngine
 				body.transform.position += body.velocity * Time.deltaTime;
 			foreach (Collider a in Colliders().Where(c => c.GetComponent<Rigidbody>()?.velocity.sqrMagnitude > 0))
 				foreach (Collider b in Colliders().Where(c => c != a))
-					Engine.Touch(a, b, (a.transform.position - b.transform.position).magnitude < a.radius + b.radius);
+					Engine.Overlap(a, b, (a.transform.position - b.transform.position).magnitude < a.radius + b.radius);
 		}
 
 		/// <summary>The nearest collider on the ray.</summary>
