@@ -84,9 +84,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
-
-		public Component GetComponent(string type) => gameObject.GetComponent(type);
 	}
 
 	public class Transform : Component
