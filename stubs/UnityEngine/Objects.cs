@@ -83,7 +83,6 @@ namespace UnityEngine
 		public Transform transform => gameObject.transform;
 
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-
 	}
 
 	public class Transform : Component
