@@ -337,7 +337,7 @@ public class BottleGame : MonoBehaviour {
 
 				if(touch.phase == TouchPhase.Began)
 					touchStart = touch.position;
-				if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled){
+				if((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && !istimeup){
 					touchEnd = touch.position;
 					DoInput();
 				}
@@ -345,6 +345,7 @@ public class BottleGame : MonoBehaviour {
 		}
 
 		if (Input.GetKey(KeyCode.Escape)){	
+			stopPlayerInstance = true;
 			Application.LoadLevel("Startup");
 		} 
 		if (gameStart && !ispause) {

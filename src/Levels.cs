@@ -233,7 +233,7 @@ public class Levels : MonoBehaviour
 		{
 			PlayerPrefs.DeleteAll();
 			PlayerPrefs.SetInt("Level",level);
-			PlayerPrefs.SetInt("LevelEndScore",iScore);
+			PlayerPrefs.SetInt("LevelEndScore",lastLevelScore);
 			PlayerPrefs.SetInt("HighScore",thighScore);
 			PlayerPrefs.SetInt("Target",target);
 			Application.LoadLevel("Startup");

@@ -132,9 +132,9 @@ public class Startup : MonoBehaviour
 			PlayerPrefs.SetInt("LevelEndScore", 0);
 			PlayerPrefs.SetInt("Target", 50);
 			PlayerPrefs.SetInt("TimeLimit", 60);
-			PlayerPrefs.GetInt("isBomb", 0);
-			PlayerPrefs.GetInt("isShield", 0);
-			PlayerPrefs.GetInt("isBonus", 0);
+			PlayerPrefs.SetInt("isBomb", 0);
+			PlayerPrefs.SetInt("isShield", 0);
+			PlayerPrefs.SetInt("isBonus", 0);
 			Application.LoadLevel("Main");
 		}
 		if (!isStartMain)
@@ -194,7 +194,7 @@ public class Startup : MonoBehaviour
 	{
 		if (GUI.Button(new Rect((float)(Screen.width / 2) - (float)buttonWidth * 1.75f, (float)(Screen.height / 2) - (float)buttonWidth * 3.55f, 90f, 90f), string.Empty, continueStyle))
 		{
-			// Shield and bomb unlock at fixed levels. These keys are only ever set to 1 here.
+			// Shield and bomb unlock at fixed levels. Only New Game sets these keys back to 0.
 			if (level >= shieldLevel)
 			{
 				PlayerPrefs.SetInt("isShield", 1);
@@ -226,9 +226,9 @@ public class Startup : MonoBehaviour
 			PlayerPrefs.SetInt("LevelEndScore", 0);
 			PlayerPrefs.SetInt("Target", 50);
 			PlayerPrefs.SetInt("TimeLimit", 60);
-			PlayerPrefs.GetInt("isBomb", 0);
-			PlayerPrefs.GetInt("isShield", 0);
-			PlayerPrefs.GetInt("isBonus", 0);
+			PlayerPrefs.SetInt("isBomb", 0);
+			PlayerPrefs.SetInt("isShield", 0);
+			PlayerPrefs.SetInt("isBonus", 0);
 			Application.LoadLevel("Main");
 		}
 		GUI.Label(new Rect((float)(Screen.width / 2) - (float)buttonHeight * 1.67f, (float)(Screen.height / 2) - (float)buttonWidth * 3.3f, (float)buttonWidth * 2f, (float)buttonHeight), "New Game", blackStyle);

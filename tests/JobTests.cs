@@ -66,6 +66,8 @@ public class JobTests
 	[Fact]
 	public void NewGameWithoutSavedProgressGoesStraightToLevelOne()
 	{
+		// Left by an earlier game that reached a bonus level.
+		PlayerPrefs.SetInt("isBonus", 1);
 		string output = Play("click startgameStyle");
 
 		Assert.Contains("labels: Score : 0 | Target : 50 | Level : 1 | Time : 60", output);
@@ -101,6 +103,10 @@ public class JobTests
 
 		Save(3, 200, 420);
 		Assert.Contains("labels: Score : 0 | Target : 50 | Level : 1 | Time : 60", Play("click startgameStyle\nclick startgameStyle"));
+
+		// The game over at bonus level 5 unlocked shield, bomb and bonus; New Game clears them.
+		Save(5, 300, 750);
+		Assert.Contains("labels: Score : 0 | Target : 50 | Level : 1 | Time : 60", Play(Continue + ToResult + "key Escape\nclick startgameStyle\nclick startgameStyle"));
 	}
 
 	[Fact]
@@ -222,6 +228,9 @@ public class JobTests
 		Assert.EndsWith("== Startup\nlabels: \nbuttons: startgameStyle quitStyle musicOnStyle fbStyle\n", Play(Continue + "click pauseStyle\nclick menuStyle"));
 		Assert.Equal((70, 420), (PlayerPrefs.GetInt("HighScore"), PlayerPrefs.GetInt("Target")));
 		Assert.Contains("== Startup", Play(Continue + "key Escape"));
+		// Escape from the pause window still lets the next game take flicks.
+		PlayerPrefs.DeleteAll();
+		Assert.Contains("+ BrokeAnimation", Play("click startgameStyle\nclick pauseStyle\nkey Escape\nclick startgameStyle\n" + Bottles(677) + "wait 1"));
 	}
 
 	[Theory]
@@ -268,6 +277,11 @@ public class JobTests
 		Assert.EndsWith(menu, Play("click startgameStyle\n" + ToResult + "key Escape"));
 		Assert.EndsWith(menu, Play("click startgameStyle\n" + ToResult + "click mainMenuStyle"));
 		Assert.Equal((1, 50, 70), (PlayerPrefs.GetInt("Level"), PlayerPrefs.GetInt("Target"), PlayerPrefs.GetInt("HighScore")));
+
+		// The menu keeps the score of the last stage cleared, so the level can be continued.
+		Save(2, 78, 180);
+		Assert.Contains("labels: Continue | New Game", Play(Continue + ToResult + "click mainMenuStyle\nclick startgameStyle"));
+		Assert.Equal(78, PlayerPrefs.GetInt("LevelEndScore"));
 	}
 
 	[Fact]
