@@ -194,7 +194,7 @@ public class Startup : MonoBehaviour
 	{
 		if (GUI.Button(new Rect((float)(Screen.width / 2) - (float)buttonWidth * 1.75f, (float)(Screen.height / 2) - (float)buttonWidth * 3.55f, 90f, 90f), string.Empty, continueStyle))
 		{
-			// Shield and bomb unlock at fixed levels. Only New Game sets these keys back to 0.
+			// Shield and bomb unlock at fixed levels. New Game sets these keys back to 0.
 			if (level >= shieldLevel)
 			{
 				PlayerPrefs.SetInt("isShield", 1);
