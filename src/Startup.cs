@@ -86,7 +86,7 @@ public class Startup : MonoBehaviour
 		thighScore = PlayerPrefs.GetInt("HighScore", 0);
 		// Integer division: a 1000 px high screen gives buttonHeight 111 and buttonWidth 133.
 		buttonHeight = Screen.height / 9;
-		buttonWidth = (int)((float)buttonHeight * 1.2f);
+		buttonWidth = (int)(buttonHeight * 1.2f);
 		level = PlayerPrefs.GetInt("Level");
 		levelEndScore = PlayerPrefs.GetInt("LevelEndScore", 0);
 		target = PlayerPrefs.GetInt("Target", 0);
@@ -113,7 +113,7 @@ public class Startup : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), background);
+		GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), background);
 		GUI.BeginGroup(new Rect(0f, Screen.height / 5.5f + 40, buttonWidth * 9, Screen.height - Screen.height / 5.5f));
 		// A positive LevelEndScore means there is a saved level to offer. Otherwise New Game
 		// resets the keys and loads Main at once.
@@ -153,7 +153,7 @@ public class Startup : MonoBehaviour
 				// together.
 				if (PlayerPrefs.GetInt("isSound1") == 0)
 				{
-					if (GUI.Button(new Rect(Screen.width / 4 - 160, 3.5f * (float)buttonHeight + 300, buttonWidth, buttonHeight + 20), string.Empty, musicOnStyle))
+					if (GUI.Button(new Rect(Screen.width / 4 - 160, 3.5f * buttonHeight + 300, buttonWidth, buttonHeight + 20), string.Empty, musicOnStyle))
 					{
 						isSound = 1;
 						PlayerPrefs.SetInt("isSound1", 1);
@@ -161,7 +161,7 @@ public class Startup : MonoBehaviour
 						AudioListener.volume = 0;
 					}
 				}
-				else if (GUI.Button(new Rect(Screen.width / 4 - 160, 3.5f * (float)buttonHeight + 300, buttonWidth, buttonHeight + 20), string.Empty, musicOffStyle))
+				else if (GUI.Button(new Rect(Screen.width / 4 - 160, 3.5f * buttonHeight + 300, buttonWidth, buttonHeight + 20), string.Empty, musicOffStyle))
 				{
 					isSound = 0;
 					Debug.Log(RuntimeServices.op_Addition("sound off", isSound));
@@ -192,7 +192,7 @@ public class Startup : MonoBehaviour
 
 	public virtual void ContinueScreen()
 	{
-		if (GUI.Button(new Rect((float)(Screen.width / 2) - (float)buttonWidth * 1.75f, (float)(Screen.height / 2) - (float)buttonWidth * 3.55f, 90f, 90f), string.Empty, continueStyle))
+		if (GUI.Button(new Rect((Screen.width / 2) - buttonWidth * 1.75f, (Screen.height / 2) - buttonWidth * 3.55f, 90f, 90f), string.Empty, continueStyle))
 		{
 			// Shield and bomb unlock at fixed levels. New Game sets these keys back to 0.
 			if (level >= shieldLevel)
@@ -217,9 +217,9 @@ public class Startup : MonoBehaviour
 			PlayerPrefs.SetInt("Score", levelEndScore);
 			Application.LoadLevel("Main");
 		}
-		GUI.Label(new Rect((float)(Screen.width / 2) - (float)buttonWidth * 2.5f, (float)(Screen.height / 2) - (float)buttonWidth * 3f, (float)buttonWidth * 2f, 40f), "Continue", blackStyle);
-		GUI.Label(new Rect((float)(Screen.width / 2) - (float)buttonWidth * 2.5f, (float)(Screen.height / 2) - (float)buttonWidth * 3f, (float)buttonWidth * 2f, 40f), "Continue", textStyle);
-		if (GUI.Button(new Rect((float)(Screen.width / 2) * 1.09f - (float)buttonHeight, (float)(Screen.height / 2) - (float)buttonWidth * 3.55f, 90f, 90f), string.Empty, startgameStyle))
+		GUI.Label(new Rect((Screen.width / 2) - buttonWidth * 2.5f, (Screen.height / 2) - buttonWidth * 3f, buttonWidth * 2f, 40f), "Continue", blackStyle);
+		GUI.Label(new Rect((Screen.width / 2) - buttonWidth * 2.5f, (Screen.height / 2) - buttonWidth * 3f, buttonWidth * 2f, 40f), "Continue", textStyle);
+		if (GUI.Button(new Rect((Screen.width / 2) * 1.09f - buttonHeight, (Screen.height / 2) - buttonWidth * 3.55f, 90f, 90f), string.Empty, startgameStyle))
 		{
 			PlayerPrefs.SetInt("Score", 0);
 			PlayerPrefs.SetInt("Level", 1);
@@ -231,23 +231,23 @@ public class Startup : MonoBehaviour
 			PlayerPrefs.SetInt("isBonus", 0);
 			Application.LoadLevel("Main");
 		}
-		GUI.Label(new Rect((float)(Screen.width / 2) - (float)buttonHeight * 1.67f, (float)(Screen.height / 2) - (float)buttonWidth * 3.3f, (float)buttonWidth * 2f, (float)buttonHeight), "New Game", blackStyle);
-		GUI.Label(new Rect((float)(Screen.width / 2) - (float)buttonHeight * 1.67f, (float)(Screen.height / 2) - (float)buttonWidth * 3.3f, (float)buttonWidth * 2f, (float)buttonHeight), "New Game", textStyle);
+		GUI.Label(new Rect((Screen.width / 2) - buttonHeight * 1.67f, (Screen.height / 2) - buttonWidth * 3.3f, buttonWidth * 2f, buttonHeight), "New Game", blackStyle);
+		GUI.Label(new Rect((Screen.width / 2) - buttonHeight * 1.67f, (Screen.height / 2) - buttonWidth * 3.3f, buttonWidth * 2f, buttonHeight), "New Game", textStyle);
 	}
 
 	public virtual void ExitScreen()
 	{
-		GUI.Label(new Rect((float)(Screen.width / 2) - (float)buttonWidth * 1.8f, (float)(Screen.height / 2) - (float)buttonWidth * 3.65f, 300f, 60f), "Do You Want Exit ?", blackStyle);
-		GUI.Label(new Rect((float)(Screen.width / 2) - (float)buttonWidth * 1.8f, (float)(Screen.height / 2) - (float)buttonWidth * 3.65f, 300f, 60f), "Do You Want Exit ?", textStyle);
-		if (GUI.Button(new Rect((float)(Screen.width / 2) * 1.09f - (float)buttonHeight * 1.1f, (float)(Screen.height / 2) - (float)buttonWidth * 3.25f, 90f, 90f), string.Empty, notExitStyle))
+		GUI.Label(new Rect((Screen.width / 2) - buttonWidth * 1.8f, (Screen.height / 2) - buttonWidth * 3.65f, 300f, 60f), "Do You Want Exit ?", blackStyle);
+		GUI.Label(new Rect((Screen.width / 2) - buttonWidth * 1.8f, (Screen.height / 2) - buttonWidth * 3.65f, 300f, 60f), "Do You Want Exit ?", textStyle);
+		if (GUI.Button(new Rect((Screen.width / 2) * 1.09f - buttonHeight * 1.1f, (Screen.height / 2) - buttonWidth * 3.25f, 90f, 90f), string.Empty, notExitStyle))
 		{
 			isPressedStart = false;
 			// Reloading this scene runs Start again, so values are reread from PlayerPrefs.
 			Application.LoadLevel("Startup");
 		}
-		GUI.Label(new Rect((float)(Screen.width / 2) * 1.1f - (float)buttonHeight * 1.15f, (float)(Screen.height / 2) - (float)buttonWidth * 3.23f, 90f, 90f), "NO", blackStyle);
-		GUI.Label(new Rect((float)(Screen.width / 2) * 1.1f - (float)buttonHeight * 1.15f, (float)(Screen.height / 2) - (float)buttonWidth * 3.23f, 90f, 90f), "NO", textStyle);
-		if (GUI.Button(new Rect((float)(Screen.width / 2) - (float)buttonWidth * 1.7f, (float)(Screen.height / 2) - (float)buttonWidth * 3.25f, 90f, 90f), string.Empty, closeBtnStyle))
+		GUI.Label(new Rect((Screen.width / 2) * 1.1f - buttonHeight * 1.15f, (Screen.height / 2) - buttonWidth * 3.23f, 90f, 90f), "NO", blackStyle);
+		GUI.Label(new Rect((Screen.width / 2) * 1.1f - buttonHeight * 1.15f, (Screen.height / 2) - buttonWidth * 3.23f, 90f, 90f), "NO", textStyle);
+		if (GUI.Button(new Rect((Screen.width / 2) - buttonWidth * 1.7f, (Screen.height / 2) - buttonWidth * 3.25f, 90f, 90f), string.Empty, closeBtnStyle))
 		{
 			isPressedStart = false;
 			PlayerPrefs.DeleteAll();
@@ -257,7 +257,7 @@ public class Startup : MonoBehaviour
 			PlayerPrefs.SetInt("Target", target);
 			Application.Quit();
 		}
-		GUI.Label(new Rect((float)(Screen.width / 2) - (float)buttonWidth * 1.7f, (float)(Screen.height / 2) - (float)buttonWidth * 3.22f, 90f, 90f), "YES", blackStyle);
-		GUI.Label(new Rect((float)(Screen.width / 2) - (float)buttonWidth * 1.7f, (float)(Screen.height / 2) - (float)buttonWidth * 3.22f, 90f, 90f), "YES", textStyle);
+		GUI.Label(new Rect((Screen.width / 2) - buttonWidth * 1.7f, (Screen.height / 2) - buttonWidth * 3.22f, 90f, 90f), "YES", blackStyle);
+		GUI.Label(new Rect((Screen.width / 2) - buttonWidth * 1.7f, (Screen.height / 2) - buttonWidth * 3.22f, 90f, 90f), "YES", textStyle);
 	}
 }
