@@ -46,7 +46,7 @@ public class Levels : MonoBehaviour
 	/// Static, so the exit-prompt state carries across scene loads. Escape and both exit-prompt
 	/// buttons set it back to true.
 	/// </summary>
-	private static bool isCloseScreen = true;
+	private static bool isResultScreen = true;
 	public GUIStyle closeBtnStyle;
 	public GUIStyle notExitStyle;
 	
@@ -105,7 +105,7 @@ public class Levels : MonoBehaviour
 		if(Input.GetKey(KeyCode.Escape))
 		{
 			// Resetting the static flag keeps the next visit from opening on the exit prompt.
-			isCloseScreen = true;
+			isResultScreen = true;
 			Application.LoadLevel("Startup");
 		}
 	}
@@ -113,7 +113,7 @@ public class Levels : MonoBehaviour
 	{
 		GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), background);
 		GUI.BeginGroup (new Rect(Screen.width/2-buttonWidth,Screen.height/5.5f+40,buttonWidth*2.5f,Screen.height-Screen.height/5.5f));
-		if(isCloseScreen)
+		if(isResultScreen)
 		if(clear)
 			GUI.Window(0,new Rect(Screen.width/2-190 , Screen.height/2-200+0 ,400,250),OnStageClear,"" , img);
 		else		
@@ -196,7 +196,7 @@ public class Levels : MonoBehaviour
 		{
 			// The prompt appears on the next pass. Prefs are saved now, so they are already stored
 			// if the player later confirms.
-			isCloseScreen=false;
+			isResultScreen=false;
 			PlayerPrefs.DeleteAll();
 			PlayerPrefs.SetInt("Level",level);
 			PlayerPrefs.SetInt("LevelEndScore",score);
@@ -241,7 +241,7 @@ public class Levels : MonoBehaviour
 		
 		if(GUI.Button (new Rect(Screen.width/2-150, 100, 70, 70),"" ,quitStyle))
 		{
-			isCloseScreen=false;
+			isResultScreen=false;
 			// Read before DeleteAll so the previous stage-clear score is kept rather than this
 			// run's.
 			int endScore=PlayerPrefs.GetInt("LevelEndScore",0);
@@ -266,14 +266,14 @@ public class Levels : MonoBehaviour
 		GUI.Label(new Rect(Screen.width/2-(buttonHeight*2.8f), buttonWidth*1.5f-(buttonHeight*5.2f),300,50),"Do You Want Exit ?",textStyle);
 		
 		if(GUI.Button(new Rect(Screen.width*1.1f/2-(buttonHeight*1.4f),buttonWidth*1.5f-(buttonHeight*4.5f),90, 90),"",notExitStyle))
-			isCloseScreen=true;
+			isResultScreen=true;
 		
 		GUI.Label(new Rect(Screen.width*1.1f/2-(buttonHeight*1.4f),buttonWidth*1.5f-(buttonHeight*4.49f),90, 90),"NO",blackStyle);
 		GUI.Label(new Rect(Screen.width*1.1f/2-(buttonHeight*1.4f),buttonWidth*1.5f-(buttonHeight*4.49f),90, 90),"NO",textStyle);
 		
 		if(GUI.Button(new Rect(Screen.width/2-(buttonHeight*2.6f),buttonWidth*1.5f-(buttonHeight*4.5f),90, 90),"",closeBtnStyle))
 		{
-			isCloseScreen=true;
+			isResultScreen=true;
 			// Read before DeleteAll so the saved end score survives the wipe.
 			int endScore=PlayerPrefs.GetInt("LevelEndScore",0);
 			PlayerPrefs.DeleteAll();

@@ -66,7 +66,7 @@ public class Startup : MonoBehaviour
 
 	private GameObject obj;
 
-	private bool isPressedStart;
+	private bool isPressedQuit;
 
 	public bool isStartMain;
 
@@ -99,7 +99,7 @@ public class Startup : MonoBehaviour
 		if (Input.GetKey(KeyCode.Escape))
 		{
 			print("Quit");
-			isPressedStart = false;
+			isPressedQuit = false;
 			// Wiping every key and then writing back four keeps only saved progress and the high
 			// score. Sound, Score, TimeLimit and the bonus flags are lost.
 			PlayerPrefs.DeleteAll();
@@ -119,7 +119,7 @@ public class Startup : MonoBehaviour
 		// resets the keys and loads Main at once.
 		if (isContinue && levelEndScore > 0)
 		{
-			isPressedStart = false;
+			isPressedQuit = false;
 			// Once set, the menu buttons and the exit window stay hidden, so window id 0 is only
 			// ever used by one window at a time.
 			isStartMain = true;
@@ -139,7 +139,7 @@ public class Startup : MonoBehaviour
 		}
 		if (!isStartMain)
 		{
-			if (!isPressedStart)
+			if (!isPressedQuit)
 			{
 				if (GUI.Button(new Rect(Screen.width / 2 + 140, Screen.height / 2 - buttonWidth * 2.7f, buttonWidth, buttonHeight + 20), string.Empty, startgameStyle))
 				{
@@ -147,7 +147,7 @@ public class Startup : MonoBehaviour
 				}
 				if (GUI.Button(new Rect(Screen.width / 2 + 140, Screen.height / 2 - buttonWidth * 1.59f, buttonWidth, buttonHeight + 20), string.Empty, quitStyle))
 				{
-					isPressedStart = true;
+					isPressedQuit = true;
 				}
 				// isSound1 of 1 means the volume is 0. Each press flips the key and the volume
 				// together.
@@ -241,7 +241,7 @@ public class Startup : MonoBehaviour
 		GUI.Label(new Rect((Screen.width / 2) - buttonWidth * 1.8f, (Screen.height / 2) - buttonWidth * 3.65f, 300f, 60f), "Do You Want Exit ?", textStyle);
 		if (GUI.Button(new Rect((Screen.width / 2) * 1.09f - buttonHeight * 1.1f, (Screen.height / 2) - buttonWidth * 3.25f, 90f, 90f), string.Empty, notExitStyle))
 		{
-			isPressedStart = false;
+			isPressedQuit = false;
 			// Reloading this scene runs Start again, so values are reread from PlayerPrefs.
 			Application.LoadLevel("Startup");
 		}
@@ -249,7 +249,7 @@ public class Startup : MonoBehaviour
 		GUI.Label(new Rect((Screen.width / 2) * 1.1f - buttonHeight * 1.15f, (Screen.height / 2) - buttonWidth * 3.23f, 90f, 90f), "NO", textStyle);
 		if (GUI.Button(new Rect((Screen.width / 2) - buttonWidth * 1.7f, (Screen.height / 2) - buttonWidth * 3.25f, 90f, 90f), string.Empty, closeBtnStyle))
 		{
-			isPressedStart = false;
+			isPressedQuit = false;
 			PlayerPrefs.DeleteAll();
 			PlayerPrefs.SetInt("Level", level);
 			PlayerPrefs.SetInt("LevelEndScore", levelEndScore);
