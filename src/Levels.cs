@@ -35,9 +35,9 @@ public class Levels : MonoBehaviour
 	
 	public GUIStyle fbShareStyle;
 	private AdManager adManager;
-	private GameObject obj;
+	private GameObject adsManagerObject;
 	private FacebookHandlerScript fbHandler;
-	private GameObject objFB;
+	private GameObject fbHandlerObject;
 	/// <summary>
 	/// Static, so the game-over ad is requested at most once per application run.
 	/// </summary>
@@ -52,10 +52,10 @@ public class Levels : MonoBehaviour
 	
 	public void Start()
 	{
-		objFB = GameObject.Find("FbHandler");
-		fbHandler = (FacebookHandlerScript)objFB.GetComponent("FacebookHandlerScript");
-		obj = GameObject.Find("AdsManager");
-		adManager = (AdManager)obj.GetComponent("AdManager");
+		fbHandlerObject = GameObject.Find("FbHandler");
+		fbHandler = (FacebookHandlerScript)fbHandlerObject.GetComponent("FacebookHandlerScript");
+		adsManagerObject = GameObject.Find("AdsManager");
+		adManager = (AdManager)adsManagerObject.GetComponent("AdManager");
 		score = PlayerPrefs.GetInt("Score" ,0);
 		lastLevelScore = PlayerPrefs.GetInt("LevelEndScore",0);
 		level = PlayerPrefs.GetInt("Level" , 1);

@@ -64,7 +64,7 @@ public class Startup : MonoBehaviour
 
 	private FacebookHandlerScript fbHandler;
 
-	private GameObject obj;
+	private GameObject fbHandlerObject;
 
 	private bool isPressedQuit;
 
@@ -81,8 +81,8 @@ public class Startup : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		obj = GameObject.Find("FbHandler");
-		fbHandler = (FacebookHandlerScript)obj.GetComponent("FacebookHandlerScript");
+		fbHandlerObject = GameObject.Find("FbHandler");
+		fbHandler = (FacebookHandlerScript)fbHandlerObject.GetComponent("FacebookHandlerScript");
 		thighScore = PlayerPrefs.GetInt("HighScore", 0);
 		// Integer division: a 1000 px high screen gives buttonHeight 111 and buttonWidth 133.
 		buttonHeight = Screen.height / 9;
