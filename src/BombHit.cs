@@ -53,7 +53,7 @@ public class BombHit : MonoBehaviour
 		GUI.BeginGroup (new Rect(new Rect(0,Screen.height/5.5f+40,buttonWidth*9,Screen.height-Screen.height/5.5f)));
 		// This stays 0 except in the frame where retry is pressed, so the isBomb check below sees
 		// the real level only in that frame.
-		int level_ = 0;
+		int retryLevel = 0;
 		if(isExitScreen)
 		{
 		GUI.Window(0,new Rect(Screen.width/2-190 , Screen.height/2-300 ,350,150),id => BoomScreen(),"" , imgStyle);
@@ -65,13 +65,13 @@ public class BombHit : MonoBehaviour
 			PlayerPrefs.SetInt("Level",level);
 			PlayerPrefs.SetInt("HighScore",thighScore);
 			PlayerPrefs.SetInt("Target",PlayerPrefs.GetInt("Target"));
-			level_ = PlayerPrefs.GetInt("Level",1);
-			if (level_ >= shieldLevel) {
+			retryLevel = PlayerPrefs.GetInt("Level",1);
+			if (retryLevel >= shieldLevel) {
 				PlayerPrefs.SetInt("isShield",1);
 			}
 			Application.LoadLevel("Main");
 		}
-		if (level_ >= bombLevel) {
+		if (retryLevel >= bombLevel) {
 		  PlayerPrefs.SetInt("isBomb",1);
 		}
 		// DeleteAll runs first, then the fresh-game defaults are written. HighScore is restored

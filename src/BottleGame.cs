@@ -207,9 +207,9 @@ public class BottleGame : MonoBehaviour {
 			fScore += 0.1f;
 			iScore = Mathf.FloorToInt(fScore);
 		}
-		string settext = isBonus ? "Bonus Stage" : "Target : " + PlayerPrefs.GetInt ("Target");
-		GUI.Label(new Rect(15,Screen.height - 35,180, 30), settext,leftblackStyle);
-		GUI.Label(new Rect(15,Screen.height - 38,180, 30), settext,leftblueStyle);
+		string targetText = isBonus ? "Bonus Stage" : "Target : " + PlayerPrefs.GetInt ("Target");
+		GUI.Label(new Rect(15,Screen.height - 35,180, 30), targetText,leftblackStyle);
+		GUI.Label(new Rect(15,Screen.height - 38,180, 30), targetText,leftblueStyle);
 		GUI.Label(new Rect(Screen.width - 120,Screen.height - 35,150, 30), "Level : "+PlayerPrefs.GetInt ("Level", 1).ToString(),rightblackStyle);
 		GUI.Label(new Rect(Screen.width - 120,Screen.height - 38,150, 30), "Level : "+PlayerPrefs.GetInt ("Level", 1).ToString(),rightblueStyle);
 		// timeLeft is the floored timer, so this fires only once the timer drops below zero, while
@@ -229,11 +229,11 @@ public class BottleGame : MonoBehaviour {
 			
 		}
 		if (pauseScreen)	{
-			GUI.Window (0, new Rect (Screen.width / 2 - 190, Screen.height / 2 - 200, 400, 200), DoMyWindow, "", img);
+			GUI.Window (0, new Rect (Screen.width / 2 - 190, Screen.height / 2 - 200, 400, 200), PauseScreen, "", img);
 		}
 	}
 	
-	public virtual void DoMyWindow (int windowID)
+	public virtual void PauseScreen (int windowID)
 	{
 		GUI.Label(new Rect(Screen.width/2-240,20,200, 50), "Game Pause",rightblueStyle);
 		if (GUI.Button (new Rect (Screen.width/2 - 320, 100, 80, 80), "", resumeStyle)) {
@@ -380,9 +380,9 @@ public class BottleGame : MonoBehaviour {
 			StartCoroutine(AllNewBottle());
 		}
 		if (HitCount == 5 && !isBonus) {
-			var tempObj = GameObject.Find("Shield(Clone)");
-			if (tempObj != null)
-				Destroy(tempObj);
+			var shieldObject = GameObject.Find("Shield(Clone)");
+			if (shieldObject != null)
+				Destroy(shieldObject);
 		}
 		if(isShield && Time.time-lastShieldTime > shieldInterval && !istimeup){
 			// After the first one, shields appear every 15 to 29 seconds, because the int overload
