@@ -11,16 +11,16 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The jobs of the game, played through the example's own scene building and command reading.
+/// What the player can do, played through the example's own scene building and command reading.
 /// </summary>
-public class JobTests
+public class GameTests
 {
 	const string Continue = "click startgameStyle\nclick continueStyle\n";
 	const string ToBombScreen = Continue + "wait 57\naim Bomb\nwait 2\n";
 	// Starts the clock with a release off the ball and lets the round run out.
 	const string ToResult = "flick 100 100 300 100\nwait 62\n";
 
-	public JobTests()
+	public GameTests()
 	{
 		PlayerPrefs.DeleteAll();
 		FacebookHandlerScript._islogin = false;
