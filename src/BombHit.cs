@@ -50,7 +50,7 @@ public class BombHit : MonoBehaviour
 	public void OnGUI()
 	{
 		GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), background);
-		GUI.BeginGroup (new Rect(new Rect(0,Screen.height/5.5f+40,buttonWidth*9,Screen.height-Screen.height/5.5f)));
+		GUI.BeginGroup (new Rect(0,Screen.height/5.5f+40,buttonWidth*9,Screen.height-Screen.height/5.5f));
 		// This stays 0 except in the frame where retry is pressed, so the isBomb check below sees
 		// the real level only in that frame.
 		int retryLevel = 0;
